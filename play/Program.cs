@@ -91,8 +91,11 @@ public partial class Scene
         else
             craft = "no craft";
         return "[" + open + "] score " + ui.game_Gui.score_Txt.text + " | best " + ui.gameOver_Gui.bestScore_Txt.text
-            + " | coins " + ui.main_Gui.consumables_Txt.text + " | " + craft;
+            + " | coins " + ui.main_Gui.consumables_Txt.text + " | sound " + OnOff(ui.main_Gui.sound_Toggle.isOn)
+            + " music " + OnOff(ui.main_Gui.music_Toggle.isOn) + " | " + craft;
     }
+
+    static string OnOff(bool on) { return on ? "on" : "off"; }
 
     static string F(float value) { return value.ToString("0.0", CultureInfo.InvariantCulture); }
 }

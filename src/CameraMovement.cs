@@ -56,7 +56,7 @@ public class CameraMovement : MonoBehaviour {
             StartCoroutine("AnimateDif", (dif - Vector3.back * maxDif));
         }
 
-        else if (!isAnimatingDown) {
+        else if (!tapped && !isAnimatingDown) {
             isAnimatingDown = true;
             if (isAnimatingUp) {
                 isAnimatingUp = false;
@@ -64,6 +64,8 @@ public class CameraMovement : MonoBehaviour {
             }
             StartCoroutine("AnimateDif", dif);
         }
+
+        tapped = false;
 
         // Position is applied every frame from the animated offset, so it follows the player even
         // mid-animation.

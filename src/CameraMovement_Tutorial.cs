@@ -42,7 +42,7 @@ public class CameraMovement_Tutorial : MonoBehaviour {
             StartCoroutine("AnimateDif", (dif - Vector3.back * maxDif));
         }
             
-        else if (!isAnimatingDown) {
+        else if (!pm.isAccel && !isAnimatingDown) {
 
             isAnimatingDown = true;
             if (isAnimatingUp) {

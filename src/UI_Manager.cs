@@ -164,6 +164,7 @@ public class Ui_Manager : MonoBehaviour {
     void CanvasInitialize()
     {
         SetConsumablesTexts();
+        SetNoAdsButton_Initialize();
         main_Gui.anim.enabled = true;
 
         // Main Canvas
