@@ -44,6 +44,7 @@ public class JobTests : GameTest
         Assert.False(craft.isAccel);
         float ahead = craft.obstacle2.transform.position.z - craft.transform.position.z;
         Assert.InRange(ahead, 0f, 100f);
+        Assert.InRange(craft.obstacle2.rotateArround.box1.material.color.a, 0.9f, 0.99f);
         Assert.Equal(300f, craft.chunk_0.transform.position.z, 3);
         Assert.True(craft.transform.position.z - camera.position.z < 11f);
 
