@@ -41,7 +41,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool isKinematic;
-        public bool useGravity;
 
         public Vector3 position
         {
@@ -56,7 +55,7 @@ namespace UnityEngine
         internal static void Triggers(HashSet<(Collider, Collider)> touching)
         {
             var colliders = new List<Collider>();
-            foreach (var go in UnityPlayer.SceneObjects())
+            foreach (var go in UnityPlayer.Objects)
                 if (go.activeInHierarchy)
                     foreach (var c in go.components)
                         if (c is Collider col && col.enabled) colliders.Add(col);
@@ -168,7 +167,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material sharedMaterial;
         bool ownCopy;
 
@@ -242,7 +240,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
         public void Invoke() { foreach (var call in calls.ToList()) call(); }
     }
 
@@ -251,7 +248,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
         public void Invoke(T0 arg0) { foreach (var call in calls.ToList()) call(arg0); }
     }
 }

@@ -19,8 +19,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public int childCount { get { return children.Count; } }
-
         public Transform GetChild(int index) { return children[index]; }
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
