@@ -72,16 +72,17 @@ public partial class Scene
         return taken ? null : "? '" + name + "' can't be pressed now; " + State();
     }
 
-    /// <summary>The open panels, the score, best and coin texts, and the craft's z and speed.</summary>
+    /// <summary>Loading, the panels shown, the score, best and coin texts, the toggles, and the craft's z and speed.</summary>
     public string State()
     {
         var panels = new[]
         {
-            ("loading", ui.loading_Gui.thisPanel), ("main", ui.main_Gui.thisPanel), ("game", ui.game_Gui.thisPanel),
+            ("main", ui.main_Gui.thisPanel), ("game", ui.game_Gui.thisPanel),
             ("pause", ui.pause_Gui.thisPanel), ("shop", ui.shop_Gui.thisPanel), ("gameover", ui.gameOver_Gui.thisPanel),
             ("rate", ui.rate_Gui.thisPanel), ("tutorial", ui.tutorial_Gui.tutorialCanvas), ("continue", ui.main_Gui.continue_Btn.gameObject)
         };
-        string open = string.Join(",", panels.Where(p => p.Item2.activeInHierarchy).Select(p => p.Item1));
+        var shown = panels.Where(p => p.Item2.activeInHierarchy && (p.Item2.GetComponent<CanvasGroup>()?.alpha ?? 1f) > 0f);
+        string open = (ui.loading_Gui.isLoading ? "loading " : "") + string.Join(",", shown.Select(p => p.Item1));
         string craft;
         var player = UnityPlayer.Objects.Select(o => o.GetComponent<PlayerMovement>()).FirstOrDefault(p => p != null && p.isActiveAndEnabled);
         if (tutorialCraft.isActiveAndEnabled)

@@ -18,7 +18,6 @@ public class PlayerPrefs_Players : MonoBehaviour
     {
         for (int i = 0; i < Players_SetUp.Length; i++)
         {
-            Players_SetUp[i].index = i;
             if (PlayerPrefs.GetInt(UnlockedKey + Players_SetUp[i].columnName, 0) == 1)
                 Players_SetUp[i].status = "unlocked";
         }
