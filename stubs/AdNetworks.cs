@@ -4,11 +4,19 @@
 // was watched to the end); showing with nothing ready does nothing.
 using System;
 
-namespace Chartboost
+namespace AdNetworks
 {
-    public class RewardedVideo
+    /// <summary>One ad of a network: what the four stand-ins share.</summary>
+    public abstract class LoadedAd
     {
-        public static bool NoFill;
+        readonly string played;
+
+        protected LoadedAd(string played)
+        {
+            this.played = played;
+        }
+
+        protected abstract bool NoFillNow { get; }
 
         public event Action Completed;
 
@@ -16,7 +24,7 @@ namespace Chartboost
 
         public void Load()
         {
-            IsReady = !NoFill;
+            IsReady = !NoFillNow;
         }
 
         public void Show()
@@ -24,90 +32,57 @@ namespace Chartboost
             if (!IsReady)
                 return;
             IsReady = false;
-            Console.WriteLine("Chartboost: rewarded video played");
+            Console.WriteLine(played);
             if (Completed != null)
                 Completed();
         }
+    }
+}
+
+namespace Chartboost
+{
+    public class RewardedVideo : AdNetworks.LoadedAd
+    {
+        public static bool NoFill;
+
+        public RewardedVideo() : base("Chartboost: rewarded video played") { }
+
+        protected override bool NoFillNow { get { return NoFill; } }
     }
 }
 
 namespace UnityAds
 {
-    public class RewardedVideo
+    public class RewardedVideo : AdNetworks.LoadedAd
     {
         public static bool NoFill;
 
-        public event Action Completed;
+        public RewardedVideo() : base("Unity Ads: rewarded video played") { }
 
-        public bool IsReady { get; private set; }
-
-        public void Load()
-        {
-            IsReady = !NoFill;
-        }
-
-        public void Show()
-        {
-            if (!IsReady)
-                return;
-            IsReady = false;
-            Console.WriteLine("Unity Ads: rewarded video played");
-            if (Completed != null)
-                Completed();
-        }
+        protected override bool NoFillNow { get { return NoFill; } }
     }
 }
 
 namespace AppLovin
 {
-    public class Interstitial
+    public class Interstitial : AdNetworks.LoadedAd
     {
         public static bool NoFill;
 
-        public event Action Completed;
+        public Interstitial() : base("AppLovin: interstitial played") { }
 
-        public bool IsReady { get; private set; }
-
-        public void Load()
-        {
-            IsReady = !NoFill;
-        }
-
-        public void Show()
-        {
-            if (!IsReady)
-                return;
-            IsReady = false;
-            Console.WriteLine("AppLovin: interstitial played");
-            if (Completed != null)
-                Completed();
-        }
+        protected override bool NoFillNow { get { return NoFill; } }
     }
 }
 
 namespace AdMob
 {
-    public class Interstitial
+    public class Interstitial : AdNetworks.LoadedAd
     {
         public static bool NoFill;
 
-        public event Action Completed;
+        public Interstitial() : base("AdMob: interstitial played") { }
 
-        public bool IsReady { get; private set; }
-
-        public void Load()
-        {
-            IsReady = !NoFill;
-        }
-
-        public void Show()
-        {
-            if (!IsReady)
-                return;
-            IsReady = false;
-            Console.WriteLine("AdMob: interstitial played");
-            if (Completed != null)
-                Completed();
-        }
+        protected override bool NoFillNow { get { return NoFill; } }
     }
 }

@@ -90,11 +90,14 @@ public abstract class GameTest : IDisposable
         Do("wait 2");
     }
 
-    /// <summary>Puts a score trigger on the craft, which passes through it.</summary>
-    protected void Pass()
+    /// <summary>Puts a score trigger on the craft, which passes through it, that many times.</summary>
+    protected void Pass(int times = 1)
     {
-        Active(o => o.CompareTag("IncreaseScore")).transform.position = Craft.transform.position;
-        Do("wait 0.2");
+        for (int i = 0; i < times; i++)
+        {
+            Active(o => o.CompareTag("IncreaseScore")).transform.position = Craft.transform.position;
+            Do("wait 0.2");
+        }
     }
 
     protected static int SavedCoins { get { return PlayerPrefs_Saves.LoadConsumables(); } }

@@ -174,9 +174,7 @@ public class JobTests : GameTest
         Launch("StartTutorial=0", "Consumables=5", "BestScore=2");
         Play();
         scene.ui.IncreaseConsumables();
-        Pass();
-        Pass();
-        Pass();
+        Pass(3);
         var craft = Craft;
         Hit();
         Assert.False(craft.mesh.activeSelf);
@@ -280,9 +278,7 @@ public class JobTests : GameTest
     {
         Launch();
         Play();
-        Pass();
-        Pass();
-        Pass();
+        Pass(3);
         Lose();
         Do("tap rate");
         Assert.Contains("opened market://details?id=com.bellara.rockets", output.ToString());

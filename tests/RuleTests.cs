@@ -116,9 +116,7 @@ public class RuleTests : GameTest
         Assert.False(scene.ui.shop_Gui.thisPanel.activeSelf);
 
         Play();
-        Pass();
-        Pass();
-        Pass();
+        Pass(3);
         Lose();
         Do("back", "wait 0.5");
         Assert.False(scene.ui.rate_Gui.thisPanel.activeSelf);
@@ -132,16 +130,13 @@ public class RuleTests : GameTest
     {
         Launch();
         Play();
-        Pass();
-        Pass();
+        Pass(2);
         Lose();
         Assert.False(scene.ui.rate_Gui.thisPanel.activeSelf);
 
         Do("tap restart", "wait 1");
         Play();
-        Pass();
-        Pass();
-        Pass();
+        Pass(3);
         Lose();
         Assert.True(scene.ui.rate_Gui.thisPanel.activeSelf);
         Do("tap popup_no", "wait 0.5");
@@ -150,9 +145,7 @@ public class RuleTests : GameTest
 
         Do("tap restart", "wait 1");
         Play();
-        Pass();
-        Pass();
-        Pass();
+        Pass(3);
         Lose();
         Assert.False(scene.ui.rate_Gui.thisPanel.activeSelf);
     }
