@@ -81,8 +81,8 @@ public partial class Scene
             ("pause", ui.pause_Gui.thisPanel), ("shop", ui.shop_Gui.thisPanel), ("gameover", ui.gameOver_Gui.thisPanel),
             ("rate", ui.rate_Gui.thisPanel), ("tutorial", ui.tutorial_Gui.tutorialCanvas), ("continue", ui.main_Gui.continue_Btn.gameObject)
         };
-        var shown = panels.Where(p => p.Item2.activeInHierarchy && (p.Item2.GetComponent<CanvasGroup>()?.alpha ?? 1f) > 0f);
-        string open = (ui.loading_Gui.isLoading ? "loading " : "") + string.Join(",", shown.Select(p => p.Item1));
+        var shown = panels.Where(p => p.Item2.activeInHierarchy && (p.Item2.GetComponent<CanvasGroup>()?.alpha ?? 1f) > 0f).Select(p => p.Item1);
+        string open = string.Join(",", ui.loading_Gui.isLoading ? shown.Prepend("loading") : shown);
         string craft;
         var player = UnityPlayer.Objects.Select(o => o.GetComponent<PlayerMovement>()).FirstOrDefault(p => p != null && p.isActiveAndEnabled);
         if (tutorialCraft.isActiveAndEnabled)
