@@ -25,12 +25,12 @@ public class ParentRotateChildren : MonoBehaviour {
     }
 
     void Update() {
+        usableAxisDirection = 1;
         for (int i = 0; i < children.Length; i++) {
             children[i].Rotate(axis[randomIndex] * usableAxisDirection, tempSpeed * Time.deltaTime, space);
             if (oppositeDirection) {
                 // Flips the sign after every child, so with oppositeDirection neighbouring
-                // children spin opposite ways; with an odd count the starting sign alternates
-                // between frames.
+                // children spin opposite ways; each frame starts again from the first child's sign.
                 usableAxisDirection *= -1;
             }
         }

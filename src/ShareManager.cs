@@ -45,6 +45,7 @@ public class ShareManager : MonoBehaviour {
     image.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
     image.Apply();
     byte[] dataBytes = image.EncodeToPNG();
+    Destroy(image);
 
     File.WriteAllBytes(destination, dataBytes);
   }
@@ -56,11 +57,16 @@ public class ShareManager : MonoBehaviour {
     // Wait until all objects are rendered
     yield return new WaitForEndOfFrame();
 
-    // Take and share the screenshot
-    TakeScreenshot();
-    Share();
-
-    isProcessing = false;
+    // Take and share the screenshot; a failure still frees the next share
+    try
+    {
+      TakeScreenshot();
+      Share();
+    }
+    finally
+    {
+      isProcessing = false;
+    }
   }
 
   void Share ()
@@ -77,7 +83,7 @@ public class ShareManager : MonoBehaviour {
     AndroidJavaObject intentObject = new AndroidJavaObject ("android.content.Intent");
 
     intentObject.Call<AndroidJavaObject> ("setAction", intentClass.GetStatic<string> ("ACTION_SEND"));
-    intentObject.Call<AndroidJavaObject> ("setType", "image/jpeg");
+    intentObject.Call<AndroidJavaObject> ("setType", "image/png");
 
     AndroidJavaClass uriClass = new AndroidJavaClass ("android.net.Uri");
     AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject> ("parse", "file://" + destination);

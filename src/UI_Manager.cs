@@ -95,7 +95,7 @@ public class Ui_Manager : MonoBehaviour {
         Score = 0;
 
         // The revive ad is offered at most once per run; RewardedCompleted clears this and only
-        // Start and Restart set it back.
+        // Start, Restart and MainMenu set it back.
         CanRevive = true;
     }
 
@@ -721,9 +721,9 @@ public class Ui_Manager : MonoBehaviour {
 
 
             GameObject tempButton = Instantiate(shop_Gui.btn1_Row1.gameObject);
-            // The last argument true keeps the clone's world position; its local position is set
-            // below anyway.
-            tempButton.transform.SetParent(shop_Gui.scrollView.transform, true);
+            // The last argument false keeps the clone's local scale whatever the canvas scale; its
+            // local position is set below anyway.
+            tempButton.transform.SetParent(shop_Gui.scrollView.transform, false);
             tempButton.SetActive(true);
 
             tempButton.name = "Button " + playerPrefs_Players.Players_SetUp[i].columnName;
@@ -935,6 +935,7 @@ public class Ui_Manager : MonoBehaviour {
     {
         Score = 0;
         Consumables = 0;
+        CanRevive = true;
         Time.timeScale = 1;
         // previousIndex is set to -1 before LerpColor(0), here and in Restart.
         level_Manager.previousIndex = -1;
@@ -1417,10 +1418,12 @@ public class Ui_Manager : MonoBehaviour {
 
             case WhichGuiIsOpen.Pause_Gui:
                 ReSumeGame();
+                Speed_Audio.UnPause();
                 break;
 
             case WhichGuiIsOpen.Game_Gui:
                 PauseGame();
+                Speed_Audio.Pause();
                 break;
 
             case WhichGuiIsOpen.Shop_Gui:

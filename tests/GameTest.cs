@@ -14,6 +14,8 @@ using Xunit;
 public abstract class GameTest : IDisposable
 {
     protected Scene scene;
+    /// <summary>The canvas scale that a device's screen gives the canvas before the game starts.</summary>
+    protected Vector3 canvasScale = Vector3.one;
     protected readonly StringWriter output = new StringWriter();
     readonly string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
     readonly TextWriter console = Console.Out;
@@ -43,6 +45,7 @@ public abstract class GameTest : IDisposable
             PlayerPrefs.SetString(save.Split('=')[0], save.Split('=')[1]);
         PlayerPrefs.Save();
         scene = Scene.Load();
+        scene.ui.main_Gui.mainCanvas.transform.localScale = canvasScale;
         UnityPlayer.Step();
     }
 

@@ -115,7 +115,13 @@ public class JobTests : GameTest
         Do("wait 0.3");
         Assert.DoesNotContain(movers, m => before.Contains((m.transform.GetChild(0).position, m.transform.GetChild(0).rotation)));
 
-        Do("wait 1.7");
+        var bars = movers.Select(m => m.GetComponent<ParentRotateChildren>()).First(r => r != null);
+        bars.children = bars.children.Take(1).ToArray();
+        Quaternion barTurn = bars.children[0].localRotation;
+        Do("wait 0.2");
+        Assert.True(Mathf.Abs(Quaternion.Dot(barTurn, bars.children[0].localRotation)) < 0.999f);
+
+        Do("wait 1.5");
         Assert.Contains(scene.level.LevelStages[1].LevelChunksValues, v => v.Chunk.activeSelf && v.Chunk.transform.position.z == 850f);
 
         var prop = chunks.First(c => c.activeSelf).transform.GetChild(3).gameObject;
@@ -264,6 +270,10 @@ public class JobTests : GameTest
         Play();
         Pass();
         Lose();
+        Directory.Delete(Application.persistentDataPath, true);
+        Do("tap share");
+        Assert.DoesNotContain("[share sheet]", output.ToString());
+        Directory.CreateDirectory(Application.persistentDataPath);
         Do("tap share");
         var png = File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "SkyRockets.png"));
         Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png.Take(4));
@@ -316,6 +326,7 @@ public class JobTests : GameTest
     [Fact]
     public void Shop_BuysALockedPlayerWithSavedCoins_WhichStaysBoughtOnTheNextLaunch()
     {
+        canvasScale = Vector3.one * 0.5f;
         Launch("StartTutorial=0", "Consumables=100");
         Do("tap shop", "wait 1");
         Assert.True(scene.ui.shop_Gui.thisPanel.activeSelf);
@@ -323,6 +334,7 @@ public class JobTests : GameTest
         var plane = UnityPlayer.Objects.First(o => o.name == "Button Plane").transform;
         Assert.True(plane.GetChild(1).gameObject.activeSelf);
         Assert.Equal("50", plane.GetChild(3).GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal(Vector3.one, plane.localScale);
         Assert.False(UnityPlayer.Objects.First(o => o.name == "Button Rocket").transform.GetChild(1).gameObject.activeSelf);
 
         Do("tap Button Plane", "wait 1");
