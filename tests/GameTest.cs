@@ -103,5 +103,12 @@ public abstract class GameTest : IDisposable
         }
     }
 
+    /// <summary>The angle in degrees between two rotations.</summary>
+    protected static float Degrees(Quaternion from, Quaternion to)
+    {
+        float dot = Mathf.Min(1f, Mathf.Abs(Quaternion.Dot(from, to)));
+        return (float)(2 * Math.Acos(dot) * 180 / Math.PI);
+    }
+
     protected static int SavedCoins { get { return PlayerPrefs_Saves.LoadConsumables(); } }
 }

@@ -119,7 +119,7 @@ public class JobTests : GameTest
         bars.children = bars.children.Take(1).ToArray();
         Quaternion barTurn = bars.children[0].localRotation;
         Do("wait 0.2");
-        Assert.True(Mathf.Abs(Quaternion.Dot(barTurn, bars.children[0].localRotation)) < 0.999f);
+        Assert.True(Degrees(barTurn, bars.children[0].localRotation) > 10f);
 
         Do("wait 1.5");
         Assert.Contains(scene.level.LevelStages[1].LevelChunksValues, v => v.Chunk.activeSelf && v.Chunk.transform.position.z == 850f);

@@ -96,8 +96,7 @@ public class RuleTests : GameTest
             rotate.Init();
             Quaternion before = rotate.transform.localRotation;
             UnityPlayer.Run(0.1f);
-            float dot = Mathf.Min(1f, Mathf.Abs(Quaternion.Dot(before, rotate.transform.localRotation)));
-            return (float)(2 * Math.Acos(dot) * 180 / Math.PI) / 0.1f;
+            return Degrees(before, rotate.transform.localRotation) / 0.1f;
         }
         Assert.Equal(100f, DegreesPerSecond(0, false, false), 1f);
         Assert.Equal(140f, DegreesPerSecond(10, false, false), 1f);
