@@ -161,13 +161,13 @@ public class Level_Manager : MonoBehaviour {
                 ObstacleChunkActivation (LevelStages[currentStage].LevelChunksValues[target].SpawnPoints[z].transform.position.z, LevelStages[currentStage].LevelChunksValues[target].randomSpawnOffset);
             }
 
-            ReEvaluatePossibilities0 (target);
+            ReEvaluateLevelPossibilities (target);
             activated = true;
         }
 
         // if we couldn't find an object to set, try again
         if (!activated) {
-            ResetPossibilities0 ();
+            ResetLevelPossibilities ();
             FirstLevelChunk ();
         }
 
@@ -212,7 +212,7 @@ public class Level_Manager : MonoBehaviour {
     /// the others. With 4 chunks at 25 each, picking one gives the other three 33.33 each and it
     /// gets 0. Needs at least two chunks, otherwise the split divides by zero.
     /// </summary>
-    public void ReEvaluatePossibilities0 (int target) {
+    public void ReEvaluateLevelPossibilities (int target) {
 
         float lenght = LevelStages[currentStage].LevelChunksValues[target].rangeB - LevelStages[currentStage].LevelChunksValues[target].rangeA;
         float newScaling = lenght / (LevelStages[currentStage].LevelChunksValues.Length - 1);
@@ -238,7 +238,7 @@ public class Level_Manager : MonoBehaviour {
         }
     }
 
-    void ResetPossibilities0 () {
+    void ResetLevelPossibilities () {
 
         float tempA = 0f;
         float tempB = 0f;
@@ -340,7 +340,7 @@ public class Level_Manager : MonoBehaviour {
             for (int i = 0; i < LevelStages[currentStage].ObstaclesChunksValues[target].ChunksValues.Length; i++) {
                 if (!LevelStages[currentStage].ObstaclesChunksValues[target].ChunksValues[i].Chunk.activeInHierarchy) {
                     SetActiveObstacleChunk (LevelStages[currentStage].ObstaclesChunksValues[target].ChunksValues[i].Chunk, LevelStages[currentStage].ObstaclesChunksValues[target].ChunksValues[i].Consumable, posZ, random);
-                    ReEvaluatePossibilities1 (target);
+                    ReEvaluateObstaclePossibilities (target);
                     activated = true;
                 }
                 if (activated) {
@@ -351,7 +351,7 @@ public class Level_Manager : MonoBehaviour {
 
         // if we couldn't find an object to set, try again
         if (!activated) {
-            ResetPossibilities1 ();
+            ResetObstaclePossibilities ();
             FirstObstacleChunk (posZ, random);
         }
     }
@@ -393,7 +393,7 @@ public class Level_Manager : MonoBehaviour {
         }
     }
 
-    public void ReEvaluatePossibilities1 (int target) {
+    public void ReEvaluateObstaclePossibilities (int target) {
 
         float lenght = LevelStages[currentStage].ObstaclesChunksValues[target].rangeB - LevelStages[currentStage].ObstaclesChunksValues[target].rangeA;
         float newScaling = lenght / (LevelStages[currentStage].ObstaclesChunksValues.Length - 1);
@@ -419,7 +419,7 @@ public class Level_Manager : MonoBehaviour {
         }
     }
 
-    void ResetPossibilities1 () {
+    void ResetObstaclePossibilities () {
 
         float tempA = 0f;
         float tempB = 0f;
@@ -509,7 +509,7 @@ public class Level_Manager : MonoBehaviour {
             for (int i = 0; i < PeaceChunksValues[target].ChunksValues.Length; i++) {
                 if (!PeaceChunksValues[target].ChunksValues[i].Chunk.activeInHierarchy) {
                     SetPeaceChunk (PeaceChunksValues[target].ChunksValues[i].Chunk, PeaceChunksValues[target].ChunksValues[i].Consumable);
-                    ReEvaluatePossibilities2 (target);
+                    ReEvaluatePeacePossibilities (target);
                     activated = true;
                 }
                 if (activated) {
@@ -520,7 +520,7 @@ public class Level_Manager : MonoBehaviour {
 
         // if we couldn't find an object to set, try again
         if (!activated) {
-            ResetPossibilities2 ();
+            ResetPeacePossibilities ();
             FirstPeaceChunk ();
         }
     }
@@ -559,7 +559,7 @@ public class Level_Manager : MonoBehaviour {
         }
     }
 
-    public void ReEvaluatePossibilities2 (int target) {
+    public void ReEvaluatePeacePossibilities (int target) {
 
         float lenght = PeaceChunksValues[target].rangeB - PeaceChunksValues[target].rangeA;
         float newScaling = lenght / (PeaceChunksValues.Length - 1);
@@ -585,7 +585,7 @@ public class Level_Manager : MonoBehaviour {
         }
     }
 
-    void ResetPossibilities2 () {
+    void ResetPeacePossibilities () {
 
         float tempA = 0f;
         float tempB = 0f;

@@ -18,7 +18,7 @@ public class RuleTests : GameTest
             chunks[i].rangeA = 25 * i;
             chunks[i].rangeB = 25 * (i + 1);
         }
-        scene.level.ReEvaluatePossibilities0(1);
+        scene.level.ReEvaluateLevelPossibilities(1);
         Assert.Equal(new[] { 0f, 0f, 33.33f, 66.67f }, chunks.Select(c => (float)Math.Round(c.rangeA, 2)));
         Assert.Equal(new[] { 33.33f, 0f, 66.67f, 100f }, chunks.Select(c => (float)Math.Round(c.rangeB, 2)));
 
