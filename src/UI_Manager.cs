@@ -777,11 +777,11 @@ public class Ui_Manager : MonoBehaviour {
 
     void Unlock_Selected(PlayersSetUp value, GameObject unLockItems, Image Unlock_Img)
     {
-        bool nextStepOne = false;
+        bool playerChosen = false;
 
         if (value.status.Equals("unlocked"))
         {
-            nextStepOne = true;
+            playerChosen = true;
             Audio_PlayerSelect();
         }
         else if (value.status.Equals("locked"))
@@ -799,7 +799,7 @@ public class Ui_Manager : MonoBehaviour {
                 // The in-memory entry is updated too, so a second click on the same button selects
                 // the player without charging again.
                 value.status = "unlocked";
-                nextStepOne = true;
+                playerChosen = true;
                 Audio_PlayerBuy();
             }
             else if (PlayerPrefs_Saves.LoadConsumables() < value.price)
@@ -811,7 +811,7 @@ public class Ui_Manager : MonoBehaviour {
 
         // Both a selection and a fresh purchase end here: every player is hidden and reset, the
         // chosen one is shown and saved, and the event passes it to listeners such as SetPlayer.
-        if (nextStepOne == true)
+        if (playerChosen == true)
         {
             CloseShop();
             SetConsumablesShop();
@@ -865,13 +865,13 @@ public class Ui_Manager : MonoBehaviour {
 
         for (int i = 0; i < amountOfPlayers; i++)
         {
-            PlayersSetUp teamTemp = playerPrefs_Players.Players_SetUp[i];
-            GameObject teamTemp2 = Instantiate(teamTemp.player);
-            teamTemp2.name = teamTemp.columnName;
-            teamTemp2.SetActive(false);
+            PlayersSetUp playerSetUp = playerPrefs_Players.Players_SetUp[i];
+            GameObject playerInstance = Instantiate(playerSetUp.player);
+            playerInstance.name = playerSetUp.columnName;
+            playerInstance.SetActive(false);
             PlayersValues tempValue = new PlayersValues();
-            tempValue.columnName = teamTemp.columnName;
-            tempValue.player = teamTemp2;
+            tempValue.columnName = playerSetUp.columnName;
+            tempValue.player = playerInstance;
             Players_Values[i] = tempValue;
         }
     }
@@ -1358,11 +1358,11 @@ public class Ui_Manager : MonoBehaviour {
         if (!PlayerPrefs_Saves.LoadCanShowAds())
             return;
 
-        int randomNumber = 3;
+        int roundsPerInterstitial = 3;
         roundsCounter++;
         admob_Manager.Load_Interstitial();
 
-        if (roundsCounter >= randomNumber)
+        if (roundsCounter >= roundsPerInterstitial)
         {
             StopCoroutine("ShowInterstitial_CR");
             StartCoroutine("ShowInterstitial_CR");
