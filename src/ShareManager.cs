@@ -72,9 +72,9 @@ public class ShareManager : MonoBehaviour {
   void Share ()
   {
     string textToSend = text.Replace("SCORE_HERE", currentScore + string.Empty);
-    // whichStore 0 appends the Google Play link, Amazon_Store the Amazon link; any other value
+    // Not_Initialized appends the Google Play link, Amazon_Store the Amazon link; any other value
     // sends the text with no link.
-    if (uimanager.whichStore == 0)
+    if (uimanager.whichStore == App_Stores.Not_Initialized)
       textToSend += googlePlayURL;
     else if (uimanager.whichStore == App_Stores.Amazon_Store) 
       textToSend += amazonURL;
